@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IndexJewels : MonoBehaviour {
+    /// <summary>
+    /// Two integers set per object in the scene or prefab.
+    /// </summary>
+    public int indexPos;
+    public int indexType;
+}
