@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SystemVIP : MonoBehaviour {
+    public static bool isVip;
+
+    public void BuySuccessVip()
+    {
+        isVip = true;
+    }
+}
