@@ -180,7 +180,7 @@ public class InappController : MonoBehaviour , IStoreListener
 			// The success message is shown whatever result is; restored items themselves arrive
 			// one by one through ProcessPurchase.
 			apple.RestoreTransactions((bool result) => {
-				MobileNativeMessage m = new MobileNativeMessage("Successful","Your in-app purchases restore completed!");
+				new MobileNativeMessage("Successful","Your in-app purchases restore completed!");
 
 				// The first phase of restoration. If no more responses are received on ProcessPurchase then 
 				// no purchases are available to be restored.
@@ -238,12 +238,12 @@ public class InappController : MonoBehaviour , IStoreListener
 			
 			if (Application.systemLanguage == SystemLanguage.Vietnamese)
 			{
-				MobileNativeMessage m = new MobileNativeMessage("Không thành công!", "Có vẻ bạn đang cố gắng " +
+				new MobileNativeMessage("Không thành công!", "Có vẻ bạn đang cố gắng " +
 			                                                "thanh toán bằng một phương thức không hợp lệ!!!");
 			}else
 		
 			{
-				MobileNativeMessage m = new MobileNativeMessage("Error","Payment failed!");
+				new MobileNativeMessage("Error","Payment failed!");
 			}
 			
 			
